@@ -262,7 +262,7 @@ namespace Capillarity
 
                 if (position.X >= 100 && position.X <= 380)
                 {
-                    if (position.Y >= 288 && position.Y <= 358) //play
+                    if (position.Y >= 288 && position.Y <= 358 && !TrialLimitReached()) //play
                     {
                         SetGameScreen(GameScreen.Game);
                     }
@@ -706,7 +706,7 @@ namespace Capillarity
 
         private void Restart()
         {
-            if (_collided)
+            if (_collided && !TrialLimitReached())
             {
                 SavedSettings.Save();
                 Guide.IsScreenSaverEnabled = false;
