@@ -42,9 +42,10 @@ namespace System.IO.IsolatedStorage
             List<Setting> settings = new List<Setting>();
             foreach (KeyValuePair<string, object> pair in _values)
             {
+                System.Type type = pair.Value.GetType();
                 StringWriter writer = new StringWriter();
-                new XmlSerializer(pair.Value.GetType()).Serialize(writer, pair.Value);
-                settings.Add(new Setting { Key = pair.Key, Type = pair.Value.GetType().AssemblyQualifiedName, Xml = writer.ToString() });
+                new XmlSerializer(type).Serialize(writer, pair.Value);
+                settings.Add(new Setting { Key = pair.Key, Type = type.AssemblyQualifiedName, Xml = writer.ToString() });
             }
 
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForAssembly())
