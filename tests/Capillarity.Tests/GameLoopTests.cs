@@ -1,4 +1,5 @@
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -36,6 +37,28 @@ namespace Capillarity.Tests
                 SavedSettings.PlayCount = 30;
                 restart.Invoke(game, null);
                 Assert.False((bool)collided.GetValue(game));
+            }
+        }
+
+        [Fact]
+        public void AGamePausedOnTheWayRecordsOnlyItsFinalScoreAtGameOver()
+        {
+            using (GameLoop game = Program.CreateGame())
+            {
+                game.RunOneFrame();
+                BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+                object[] gameTime = { new GameTime() };
+                SavedSettings.Leaderboard = new Leaderboard();
+
+                typeof(GameLoop).GetMethod("Pause", flags).Invoke(game, gameTime);
+                typeof(GameLoop).GetMethod("UpdateGame", flags).Invoke(game, gameTime);
+                Assert.Empty(SavedSettings.Leaderboard.Scores);
+
+                typeof(GameLoop).GetMethod("Continue", flags).Invoke(game, gameTime);
+                ((GameState)typeof(GameLoop).GetField("_state", flags).GetValue(game)).DistanceY = 891;
+                typeof(GameLoop).GetField("_collided", flags).SetValue(game, true);
+                typeof(GameLoop).GetMethod("UpdateGame", flags).Invoke(game, gameTime);
+                Assert.Equal(891, Assert.Single(SavedSettings.Leaderboard.Scores).Points);
             }
         }
     }

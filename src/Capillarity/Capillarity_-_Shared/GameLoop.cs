@@ -353,7 +353,7 @@ namespace Capillarity
                 }
                 
             }
-            else if(!_updatedLeaderboard)
+            else if(_collided && !_updatedLeaderboard)
             {
                 UpdateLeaderboard();
             }
