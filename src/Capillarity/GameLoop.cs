@@ -49,8 +49,8 @@ namespace Capillarity
             Guide.IsScreenSaverEnabled = false;
             Content.RootDirectory = "Content";
             TargetElapsedTime = TimeSpan.FromTicks(333333);
-            _graphics.PreferredBackBufferWidth = 480;
-            _graphics.PreferredBackBufferHeight = 800;
+            _graphics.PreferredBackBufferWidth = SCREEN_WIDTH;
+            _graphics.PreferredBackBufferHeight = SCREEN_HEIGHT;
 
             AdGameComponent.Initialize(this, "YOUR_AD_APPLICATION_ID");
 
@@ -119,7 +119,7 @@ namespace Capillarity
         {
             int cellHeight = 100;
             _cell = new Cell();
-            _cell.X = (float)_centerStartX;
+            _cell.X = _centerStartX;
             _cell.Y = SCREEN_HEIGHT - cellHeight;
             _state.MaxWaveHeight = cellHeight;
             AnimatedTexture texture = new AnimatedTexture(Vector2.Zero, 0.0f, 1f, .5f);
@@ -347,7 +347,7 @@ namespace Capillarity
 
                 float newX = _cell.VelocityX + _cell.X;
 
-                if(newX > 0 && newX < 480)
+                if(newX > 0 && newX < SCREEN_WIDTH)
                 {
                     _cell.X = newX;
                 }
@@ -419,7 +419,7 @@ namespace Capillarity
             {
                 bool collided = true;
                 WallStrip strip = _wallStrips[0];
-                float difference = 800 - _cell.Y;
+                float difference = SCREEN_HEIGHT - _cell.Y;
                 Wall wall = _wallStrips[0].EndRow.TubeSegments[0].LeftWall;
                 if ((_state.DistanceY % SCREEN_HEIGHT) > _cell.Y)
                 {
