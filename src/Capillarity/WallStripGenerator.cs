@@ -175,12 +175,12 @@ namespace Capillarity
             bool taper = false;
             WallRow thisRow = new WallRow();
 
-            Wall previousWall = lastRow.TubeSegments[0].LeftWall;
-            Wall previousWall2 = lastRow.TubeSegments[0].RightWall;
+            Wall previousLeftWall = lastRow.TubeSegments[0].LeftWall;
+            Wall previousRightWall = lastRow.TubeSegments[0].RightWall;
 
-            float leftWallX = previousWall.GeneratedX;
-            float rightwallX = previousWall2.GeneratedX;
-            float tubeWidth = rightwallX - leftWallX;
+            float leftWallX = previousLeftWall.GeneratedX;
+            float rightWallX = previousRightWall.GeneratedX;
+            float tubeWidth = rightWallX - leftWallX;
 
             #region Check Splitting and Merging State
 
@@ -203,10 +203,10 @@ namespace Capillarity
             {
                 if (lastRow.TubeSegments.Count == 1)
                 {
-                    int maxMergeRows = 66;
+                    int maxSplitStartRow = 66;
 
-                    if (_rowCount % 2 == 0 && _rowCount < maxMergeRows
-                        && leftWallX > 120 && rightwallX < MIN_TUBE_WIDTH * 18
+                    if (_rowCount % 2 == 0 && _rowCount < maxSplitStartRow
+                        && leftWallX > 120 && rightWallX < 360
                         && _random.NextDouble() <= SplitChance)
                     {
                         _splitting = true;
@@ -215,10 +215,10 @@ namespace Capillarity
                         _taperCount = 0;
 
                         int direction = _random.Next(1, 3);
-                        _splitDirection = (SplitDirection)Enum.ToObject(typeof(SplitDirection), direction);
+                        _splitDirection = (SplitDirection)direction;
                     }
                 }
-                else if (lastRow.TubeSegments.Count == 2 && _rowCount % 2 == 0 && _rowCount < MIN_TUBE_WIDTH 
+                else if (lastRow.TubeSegments.Count == 2 && _rowCount % 2 == 0 && _rowCount < 20 
                     && _random.NextDouble() <= MergeChance)
                 {
                     _merging = true;
@@ -237,14 +237,13 @@ namespace Capillarity
                 {
                     #region Don't Interpolate and Finish Merging
 
-                    bool finishingMerge = false;
-                    finishingMerge = _mergeRows + 1 >= ROWS_NEEDED_FOR_MERGE;
+                    bool finishingMerge = _mergeRows + 1 >= ROWS_NEEDED_FOR_MERGE;
 
                     if (lastRow.TubeSegments[0].RightWall.GeneratedX + lastRow.TubeSegments[0].RightWall.Width
                         > lastRow.TubeSegments[1].LeftWall.GeneratedX ||
                         finishingMerge)
                     {
-                        float generatedY = previousWall.GeneratedY + previousWall.Height;
+                        float generatedY = previousLeftWall.GeneratedY + previousLeftWall.Height;
                         float generatedX = lastRow.TubeSegments[0].LeftWall.GeneratedX;
                         float generatedX2 = lastRow.TubeSegments[1].RightWall.GeneratedX;
 
@@ -272,7 +271,7 @@ namespace Capillarity
 
                     else
                     {
-                        float baseY = previousWall.GeneratedY + previousWall.Height;
+                        float baseY = previousLeftWall.GeneratedY + previousLeftWall.Height;
 
                         #region First Bar
 
@@ -328,7 +327,7 @@ namespace Capillarity
 
                     if (width > _splitWidth - (_taperCount * TAPER_WIDTH))
                     {
-                        float generatedY = previousWall.GeneratedY + previousWall.Height;
+                        float generatedY = previousLeftWall.GeneratedY + previousLeftWall.Height;
                         float generatedX = lastRow.TubeSegments[0].LeftWall.GeneratedX;
 
                         Wall wall = new Wall(generatedX, generatedY);
@@ -360,7 +359,7 @@ namespace Capillarity
             {
                 if (_splitRows + 1 >= ROWS_NEEDED_FOR_SPLIT)
                 {
-                    float generatedY = previousWall.GeneratedY + previousWall.Height;
+                    float generatedY = previousLeftWall.GeneratedY + previousLeftWall.Height;
                     float generatedX = lastRow.TubeSegments[0].LeftWall.GeneratedX;
                     float middle = generatedX + (tubeWidth / 2);
 
@@ -403,7 +402,7 @@ namespace Capillarity
                         _splitWidth = lastRow.TubeSegments[0].RightWall.GeneratedX - (lastRow.TubeSegments[0].LeftWall.GeneratedX + lastRow.TubeSegments[0].LeftWall.Width);
                     }
 
-                    float generatedY = previousWall.GeneratedY + previousWall.Height;
+                    float generatedY = previousLeftWall.GeneratedY + previousLeftWall.Height;
                     float generatedX = 0;
 
                     switch (_splitDirection)
@@ -446,7 +445,7 @@ namespace Capillarity
             if (thisRow.TubeSegments.Count == 0)
             {
                 // Check to see if we should taper the tubes
-                if (tubeWidth > 20 && (int)previousWall.GeneratedY % DEFAULT_TAPERING_DISTANCE == 0)
+                if (tubeWidth > MIN_TUBE_WIDTH && (int)previousLeftWall.GeneratedY % DEFAULT_TAPERING_DISTANCE == 0)
                 {
                     taper = true;
                     _taperCount++;
